@@ -44,10 +44,8 @@ namespace NetworkTest
             { guardarcomo(FileName); }
             try
             {
-                //Assign opened file name
-                FileName = OpenFileName;
                 //Open file for reading
-                FileStream fsRead = new FileStream(FileName,
+                FileStream fsRead = new FileStream(OpenFileName,
                       FileMode.Open, FileAccess.Read);
                 //Datatypes "object" is baseclass for .NET framework
                 //You must specify awaited datatypes
@@ -59,6 +57,8 @@ namespace NetworkTest
                 try
                 {
                     header = (cabecera)serializador.Deserialize(fsRead);
+                    //Assign opened file name
+                    FileName = OpenFileName;
                 }
                 finally
                 {
