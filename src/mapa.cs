@@ -1,4 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Net;
+using System.Net.Mail;
 using System.Windows.Forms;
 
 namespace NetworkTest
@@ -6,11 +11,14 @@ namespace NetworkTest
     public class mapa : Form
     {
         public ConfigDocument documento = new ConfigDocument();
+        private Timer reloj = new Timer();
+        private List<Label> etiquetas = new List<Label>();
+        private List<maquina> caidas = new List<maquina>();
 
         public mapa()
         {
             Text = "NetworkTest";
-            Size = new System.Drawing.Size(800, 600);
+            Size = new Size(800, 600);
             MenuStrip menu = new MenuStrip();
             ToolStripMenuItem archivo = new ToolStripMenuItem("Archivo");
             archivo.DropDownItems.Add("Abrir...", Properties.Resources.OpenSelectedItemHS, abrir_Click);
@@ -18,11 +26,104 @@ namespace NetworkTest
             menu.Items.Add(archivo);
             Controls.Add(menu);
             MainMenuStrip = menu;
+            reloj.Tick += delegate { revisar(); };
+            reloj.Interval = documento.header.intervalo * 1000;
+            reloj.Start();
         }
 
         public void abrir(string archivo)
         {
             documento.Load(archivo);
+            reloj.Interval = documento.header.intervalo * 1000;
+            dibujar();
+        }
+
+        private void dibujar()
+        {
+            foreach (Label etiqueta in etiquetas)
+            { etiqueta.Dispose(); }
+            etiquetas.Clear();
+            foreach (maquina m in documento.header.maquinas)
+            {
+                Label etiqueta = new Label();
+                etiqueta.Location = new Point(m.left, m.top);
+                etiqueta.Size = new Size(100, 56);
+                etiqueta.Text = m.nombre;
+                etiqueta.Image = icono(m);
+                etiqueta.ImageAlign = ContentAlignment.TopCenter;
+                etiqueta.TextAlign = ContentAlignment.BottomCenter;
+                etiqueta.Tag = m;
+                etiquetas.Add(etiqueta);
+                Controls.Add(etiqueta);
+            }
+        }
+
+        private static Bitmap icono(maquina m)
+        {
+            switch (m.tipo)
+            {
+                case 1: return Properties.Resources.Laptop;
+                case 2: return Properties.Resources.Network_Drive;
+                case 3: return Properties.Resources.VPN;
+                default: return Properties.Resources.Computer;
+            }
+        }
+
+        public void revisar()
+        {
+            reloj.Stop();
+            foreach (Label etiqueta in etiquetas)
+            {
+                maquina m = (maquina)etiqueta.Tag;
+                bool caida = false;
+                try
+                {
+                    if (m.SendPing())
+                    { etiqueta.Image = icono(m); }
+                    else if (m.SendPingRetardo())
+                    { etiqueta.Image = Properties.Resources.Likely_unavail; }
+                    else
+                    { caida = true; }
+                }
+                catch (Exception)
+                { caida = true; }
+                if (!caida)
+                { caidas.Remove(m); }
+                else
+                {
+                    etiqueta.Image = Properties.Resources.Warning;
+                    if (!caidas.Contains(m))
+                    {
+                        caidas.Add(m);
+                        alertar(m);
+                    }
+                }
+            }
+            reloj.Start();
+        }
+
+        private void alertar(maquina m)
+        {
+            cabecera h = documento.header;
+            if (m.alerta_sonido)
+            { new sonido().Play(Path.Combine(Application.StartupPath, "alerta.wav")); }
+            if (m.alerta_mail)
+            {
+                try
+                {
+                    if (h.SecurityProtocol != string.Empty)
+                    { ServicePointManager.SecurityProtocol = (SecurityProtocolType)Enum.Parse(typeof(SecurityProtocolType), h.SecurityProtocol); }
+                    SmtpClient cliente = new SmtpClient(h.smtpserver, h.smtpport);
+                    cliente.EnableSsl = h.EnableSSL;
+                    if (!h.DefaultCredentials)
+                    { cliente.Credentials = new NetworkCredential(h.user, h.pass); }
+                    cliente.Send(h.email, h.email, "NetworkTest", m.GetMailBody());
+                }
+                catch (Exception ex)
+                { MessageBox.Show(ex.Message, "NetworkTest", MessageBoxButtons.OK); }
+            }
+            if (h.logFile != string.Empty)
+            { File.AppendAllText(h.logFile, m.GetMailBody() + Environment.NewLine); }
         }
 
         private void abrir_Click(object sender, EventArgs e)
