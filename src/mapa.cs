@@ -23,19 +23,46 @@ namespace NetworkTest
             ToolStripMenuItem archivo = new ToolStripMenuItem("Archivo");
             archivo.DropDownItems.Add("Abrir...", Properties.Resources.OpenSelectedItemHS, abrir_Click);
             archivo.DropDownItems.Add("Guardar como...", null, guardarcomo_Click);
+            archivo.DropDownItems.Add("Configuración...", null, delegate
+            {
+                if (editar(documento.header))
+                { actualizar(); }
+            });
             menu.Items.Add(archivo);
+            ToolStripMenuItem maquinas = new ToolStripMenuItem("Máquinas");
+            maquinas.DropDownItems.Add("Agregar...", null, delegate
+            {
+                maquina m = new maquina();
+                if (editar(m))
+                {
+                    documento.header.maquinas.Add(m);
+                    dibujar();
+                }
+            });
+            menu.Items.Add(maquinas);
             Controls.Add(menu);
             MainMenuStrip = menu;
             reloj.Tick += delegate { revisar(); };
-            reloj.Interval = documento.header.intervalo * 1000;
+            actualizar();
             reloj.Start();
         }
 
         public void abrir(string archivo)
         {
             documento.Load(archivo);
+            actualizar();
+        }
+
+        private void actualizar()
+        {
             reloj.Interval = documento.header.intervalo * 1000;
             dibujar();
+        }
+
+        private bool editar(object objeto)
+        {
+            using (propiedades dialogo = new propiedades(objeto))
+            { return dialogo.ShowDialog(this) == DialogResult.OK; }
         }
 
         private void dibujar()
@@ -53,6 +80,17 @@ namespace NetworkTest
                 etiqueta.ImageAlign = ContentAlignment.TopCenter;
                 etiqueta.TextAlign = ContentAlignment.BottomCenter;
                 etiqueta.Tag = m;
+                etiqueta.ContextMenuStrip = new ContextMenuStrip();
+                etiqueta.ContextMenuStrip.Items.Add("Propiedades...", null, delegate
+                {
+                    if (editar(m))
+                    { dibujar(); }
+                });
+                etiqueta.ContextMenuStrip.Items.Add("Eliminar", Properties.Resources.delete, delegate
+                {
+                    documento.header.maquinas.Remove(m);
+                    dibujar();
+                });
                 etiquetas.Add(etiqueta);
                 Controls.Add(etiqueta);
             }
