@@ -42,7 +42,7 @@ public class monitor
     }
 
     [Test]
-    public void alerta_una_vez_por_la_maquina_que_no_responde()
+    public void alerta_una_vez_por_cada_maquina_caida()
     {
         TcpListener servidor = new TcpListener(IPAddress.Loopback, 0);
         servidor.Start();
@@ -56,7 +56,7 @@ public class monitor
         documento.header.smtpserver = "127.0.0.1";
         documento.header.smtpport = ((IPEndPoint)servidor.LocalEndpoint).Port;
         documento.header.logFile = Path.Combine(carpeta, "alertas.log");
-        foreach (string ip in new string[] { "127.0.0.1", "127.0.0.2" })
+        foreach (string ip in new string[] { "127.0.0.1", "127.0.0.2", "maquina.invalid" })
         {
             maquina m = new maquina(ip, ip);
             m.alerta_mail = true;
@@ -72,9 +72,10 @@ public class monitor
         ventana.revisar();
 
         string[] log = File.ReadAllLines(documento.header.logFile);
-        Assert.AreEqual(1, log.Length);
+        Assert.AreEqual(2, log.Length);
         StringAssert.Contains("127.0.0.2", log[0]);
-        Assert.AreEqual(1, correos.Count);
+        StringAssert.Contains("maquina.invalid", log[1]);
+        Assert.AreEqual(2, correos.Count);
         StringAssert.Contains("127.0.0.2", correos[0]);
     }
 
