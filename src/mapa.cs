@@ -161,7 +161,12 @@ namespace NetworkTest
                 { MessageBox.Show(ex.Message, "NetworkTest", MessageBoxButtons.OK); }
             }
             if (h.logFile != string.Empty)
-            { File.AppendAllText(h.logFile, m.GetMailBody() + Environment.NewLine); }
+            {
+                try
+                { File.AppendAllText(h.logFile, m.GetMailBody() + Environment.NewLine); }
+                catch (Exception ex)
+                { MessageBox.Show(ex.Message, "NetworkTest", MessageBoxButtons.OK); }
+            }
         }
 
         private void abrir_Click(object sender, EventArgs e)

@@ -80,6 +80,39 @@ public class monitor
     }
 
     [Test]
+    public void un_log_que_no_se_puede_escribir_no_detiene_el_monitor()
+    {
+        ConfigDocument documento = new ConfigDocument();
+        documento.header.logFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "alertas.log");
+        maquina m = new maquina("127.0.0.2", "caida");
+        m.timeout = 100;
+        documento.header.maquinas.Add(m);
+        string archivo = Path.GetTempFileName();
+        documento.guardarcomo(archivo);
+
+        mapa ventana = new mapa();
+        ventana.abrir(archivo);
+        int avisos = 0;
+        System.Windows.Forms.Timer cerrar = new System.Windows.Forms.Timer();
+        cerrar.Tick += delegate
+        {
+            foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms)
+            {
+                if (f.Modal)
+                {
+                    avisos++;
+                    f.Close();
+                    return;
+                }
+            }
+        };
+        cerrar.Start();
+        ventana.revisar();
+        cerrar.Stop();
+        Assert.AreEqual(1, avisos);
+    }
+
+    [Test]
     public void textos_de_la_maquina()
     {
         maquina m = new maquina("127.0.0.1", "servidor");
