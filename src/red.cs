@@ -47,7 +47,7 @@ namespace NetworkTest
 
         public bool SendPing()
         {
-            bool Variable_Retardo = false;
+            bool responde = false;
             Ping pingSender = new Ping();
             PingOptions options = new PingOptions();
 
@@ -63,13 +63,13 @@ namespace NetworkTest
             PingReply reply = pingSender.Send(this.IpAddress, timeout, buffer, options);
             if (reply.Status == IPStatus.Success)
             {
-                Variable_Retardo = true;
+                responde = true;
             }
-            return Variable_Retardo;
+            return responde;
         }
         public bool SendPingRetardo()
         {
-            bool Variable_Retardo = false;
+            bool responde = false;
             Ping pingSender = new Ping();
             PingOptions options = new PingOptions();
 
@@ -85,9 +85,9 @@ namespace NetworkTest
             PingReply reply = pingSender.Send(this.IpAddress, timeout, buffer, options);
             if (reply.Status == IPStatus.Success)
             {
-                Variable_Retardo = true;
+                responde = true;
             }
-            return Variable_Retardo;
+            return responde;
         }
     }
 }
