@@ -32,7 +32,7 @@ namespace NetworkTest
 
         public string GetRecord()
         {
-            string TextoRetorno = IpAddress + "|" + nombre + "|" + alerta_sonido.ToString() + "|" + alerta_mail.ToString() + "|" + top.ToString().Trim() + "|" + left.ToString() + "|" + timeout.ToString() + "|" + tipo.ToString() + "|" + contenido_mail.Replace('\r', '~').ToString().Replace('\n', '\x1A');
+            string TextoRetorno = IpAddress + "|" + nombre + "|" + alerta_sonido.ToString() + "|" + alerta_mail.ToString() + "|" + top.ToString() + "|" + left.ToString() + "|" + timeout.ToString() + "|" + tipo.ToString() + "|" + contenido_mail.Replace('\r', '~').Replace('\n', '\x1A');
             return TextoRetorno;
         }
 
@@ -58,9 +58,8 @@ namespace NetworkTest
             // Create a buffer of 32 bytes of data to be transmitted.
             string data = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
             byte[] buffer = Encoding.ASCII.GetBytes(data);
-            int timeout = this.timeout;
 
-            PingReply reply = pingSender.Send(this.IpAddress, timeout, buffer, options);
+            PingReply reply = pingSender.Send(this.IpAddress, this.timeout, buffer, options);
             if (reply.Status == IPStatus.Success)
             {
                 responde = true;
